@@ -18,7 +18,11 @@ namespace Rhino.Geometry
 		public double Y { get; set; }
 		public double Z { get; set; }
 
-		public double DistanceTo(Point3d other) => Math.Sqrt(Dot(this - other, this - other));
+		public double DistanceTo(Point3d other)
+		{
+			var difference = this - other;
+			return Math.Sqrt(Dot(difference, difference));
+		}
 
 		internal static double Dot(Point3d a, Point3d b) => a.X * b.X + a.Y * b.Y + a.Z * b.Z;
 		public static Point3d operator -(Point3d a, Point3d b) => new Point3d(a.X - b.X, a.Y - b.Y, a.Z - b.Z);
