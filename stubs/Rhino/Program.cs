@@ -4,11 +4,11 @@ using Rhino;
 new OSMImporter.OSMImporterPlugIn();
 // Like Rhino's command line, the next command, or the end, comes only when the last one's
 // background work, such as a save dialog, is done.
-while (WaitUntilIdle() && Console.ReadLine() is { } line)
+while (WaitUntilIdle() && Console.ReadLine()?.Trim() is { } name)
 {
-	if (line.Trim().Length > 0)
+	if (name.Length > 0)
 	{
-		RhinoApp.RunScript(line.Trim(), true);
+		RhinoApp.RunScript(name, true);
 	}
 }
 
