@@ -101,7 +101,7 @@ public class LibraryTests : IDisposable
     [Fact]
     public async Task MergeFile_JoinsFilesDropsDuplicatesAndUnitesBounds()
     {
-        var paths = new List<string> { Write("a.osm", FileA), Path.Combine(folder, "missing.osm"), Write("b.osm", FileB) };
+        var paths = new List<string> { Write("a.osm", FileA), Path.Combine(folder, "missing.osm"), Write("b.osm", FileB), Write("nobounds.osm", "<osm version=\"0.6\"/>") };
 
         foreach (var merged in new[] { OsmDocument.MergeFile(paths), (await OsmDocument.MergeFileAsync(paths))! })
         {
@@ -110,6 +110,7 @@ public class LibraryTests : IDisposable
             Assert.Equal("two", merged.Nodes[1].Tags["name"]);
             Assert.Equal(new long[] { 10, 11 }, merged.Ways.Select(w => w.Id));
             Assert.Single(merged.Relations);
+            // The file without a bounds element leaves the box as it is.
             Assert.Equal(new LatLngBound(139.0, 35.0, 139.2, 35.2), merged.Bounds.ToLatLngBound());
         }
     }
@@ -183,6 +184,12 @@ public class LibraryTests : IDisposable
         // The last row and column are clipped to the bound.
         Assert.Equal((0.6, 1.0), (cells[1].Left, cells[1].Right));
         Assert.Equal((0.9, 1.0), (Math.Round(cells[7].Bottom, 9), cells[7].Top));
+        // A step that divides the bound exactly adds no empty row or column at the edge.
+        Assert.Equal(new[]
+        {
+            new LatLngBound(0, 0, 0.5, 0.5), new LatLngBound(0.5, 0, 1, 0.5),
+            new LatLngBound(0, 0.5, 0.5, 1), new LatLngBound(0.5, 0.5, 1, 1),
+        }, new LatLngBound(0, 0, 1, 1).DivideByInterval(0.5, 0.5));
     }
 
     [Fact]

@@ -1,5 +1,4 @@
 using JALRINIX.OSM.IO;
-using JALRINIX.OSM.Model;
 using OSMImporter.Dialog;
 using OSMImporter.Extension;
 using Rhino;
@@ -30,25 +29,14 @@ public class PlugInTests : IDisposable
 
 		Assert.True(RhinoApp.RunScript("hdMergeOSM", true));
 
-		// The save runs in the background; the dialog adds the extension osm.
-		OsmDocument? merged = null;
-		for (var tries = 0; merged == null && tries < 100; tries++)
-		{
-			try
-			{
-				merged = OsmXmlReader.Load(Path.Combine(folder, "merged.osm"));
-			}
-			catch (Exception e) when (e is IOException or System.Xml.XmlException)
-			{
-				Thread.Sleep(100);
-			}
-		}
-		Assert.Equal(new long[] { 1, 2, 3 }, merged!.Nodes.Select(n => n.Id));
+		// The file is saved before the command ends; the dialog adds the extension osm.
+		var merged = OsmXmlReader.Load(Path.Combine(folder, "merged.osm"));
+		Assert.Equal(new long[] { 1, 2, 3 }, merged.Nodes.Select(n => n.Id));
 		Assert.Equal(new long[] { 10, 11 }, merged.Ways.Select(w => w.Id));
 	}
 
 	[Fact]
-	public void MergeOSM_EmptyOpenLineCancels()
+	public void MergeOSM_CancelAndFailureSaveNothing()
 	{
 		Console.SetIn(new StringReader($"\n{Path.Combine(folder, "merged.osm")}\n"));
 
@@ -57,6 +45,13 @@ public class PlugInTests : IDisposable
 		// No save dialog takes the next line.
 		Assert.Equal(Path.Combine(folder, "merged.osm"), Console.In.ReadLine());
 		Assert.Empty(Directory.GetFiles(folder));
+
+		// A malformed file fails the command itself, and no save dialog is shown.
+		var bad = Path.Combine(folder, "bad.osm");
+		File.WriteAllText(bad, "<osm><node");
+		Console.SetIn(new StringReader($"{bad}\nmerged.osm\n"));
+		Assert.False(RhinoApp.RunScript("hdMergeOSM", false));
+		Assert.Equal("merged.osm", Console.In.ReadLine());
 	}
 
 	[Fact]

@@ -94,11 +94,11 @@ namespace JALRINIX.OSM.Extensions
             // Steps must be positive or the loops never end. The last row and column are clipped
             // to the bound, so Bottom 0, Top 1 and step 0.3 give rows 0–0.3, 0.3–0.6, 0.6–0.9 and
             // 0.9–1.
-            for (double lat = bound.Bottom; lat <= bound.Top; lat += latitude)
+            for (double lat = bound.Bottom; lat < bound.Top; lat += latitude)
             {
                 double bottom = lat;
                 double top = bottom + latitude > bound.Top ? bound.Top : lat + latitude;
-                for (double logm = bound.Left; logm <= bound.Right; logm += longitude)
+                for (double logm = bound.Left; logm < bound.Right; logm += longitude)
                 {
                     double left = logm;
                     double right = left + longitude > bound.Right ? bound.Right : logm + longitude;
@@ -109,10 +109,12 @@ namespace JALRINIX.OSM.Extensions
         }
         public static LatLngBound Union(this LatLngBound Bound, LatLngBound BoundToUnion)
         {
-            // An empty receiver returns the other bound as is, so Empty's own coordinates never
-            // enter the min and max.
+            // An empty bound on either side returns the other as is, so Empty's own coordinates
+            // never enter the min and max.
             if (Bound == LatLngBound.Empty)
                 return BoundToUnion;
+            if (BoundToUnion == LatLngBound.Empty)
+                return Bound;
             double minLat = BoundToUnion.Bottom > Bound.Bottom ? Bound.Bottom : BoundToUnion.Bottom;
             double maxLat = BoundToUnion.Top > Bound.Top ? BoundToUnion.Top : Bound.Top;
             double minLong = BoundToUnion.Left > Bound.Left ? Bound.Left : BoundToUnion.Left;

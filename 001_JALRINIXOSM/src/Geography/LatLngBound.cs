@@ -49,8 +49,7 @@ namespace JALRINIX.OSM.Geography
         public LatLng Center => new LatLng((Top + Bottom) * 0.5, (Left + Right) * 0.5, 0);
 
         /// <summary>
-        /// A fresh all-zero box on every access, not an "empty" sentinel; a union with it still
-        /// includes the point 0,0.
+        /// A fresh all-zero box on every access; a union with it gives the other bound as is.
         /// </summary>
         public static LatLngBound Empty => new LatLngBound();
 

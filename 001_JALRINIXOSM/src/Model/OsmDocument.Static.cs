@@ -17,8 +17,7 @@ namespace JALRINIX.OSM.Model
             List<OsmWay> Ways = new List<OsmWay>();
             List<OsmRelation> Relations = new List<OsmRelation>();
             List<OsmNode> Nodes = new List<OsmNode>();
-            // Union starts from an all-zero bound, so the merged box always contains latitude 0,
-            // longitude 0.
+            // Union starts from Empty, which it skips, so the merged box holds only the inputs' bounds.
             LatLngBound bound = LatLngBound.Empty;
             for (int i = 0; i < OSMObjectList.Count; i++)
             {
@@ -26,8 +25,7 @@ namespace JALRINIX.OSM.Model
                 Ways.AddRange(item.Ways);
                 Relations.AddRange(item.Relations);
                 Nodes.AddRange(item.Nodes);
-                // Throws when any input has no bounds element, because Bounds stays null when the
-                // reader finds none.
+                // An input without a bounds element gives Empty, which leaves the box unchanged.
                 bound = bound.Union(item.Bounds!.ToLatLngBound());
             }
             Ways = Ways.Distinct().ToList();

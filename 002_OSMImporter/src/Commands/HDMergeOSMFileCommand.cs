@@ -26,7 +26,7 @@ namespace OSMImporter.Commands
 		{
 			//ファイルをマージして保存するコマンド
 
-			var FileNameFilter = "OpenStreetMap File (*.osm)";
+			var FileNameFilter = "OpenStreetMap File (*.osm)|*.osm";
 
 			var dlg = new OpenFileDialog();
 			dlg.Filter = FileNameFilter;
@@ -37,28 +37,21 @@ namespace OSMImporter.Commands
 				return Result.Cancel;
 			}
 
-			// The merge runs asynchronously and the command returns Success at once, before the
-			// save dialog appears.
-			OsmDocument.MergeFileAsync(dlg.FileNames.ToList()).ContinueWith(osmfile_task =>
+			// The merge and the save dialog run on the command's own thread, so a merge failure
+			// throws from the command before anything is saved.
+			var merged_osm_file = OsmDocument.MergeFile(dlg.FileNames.ToList());
+
+			var saveFileDialog = new SaveFileDialog();
+			saveFileDialog.Filter = FileNameFilter;
+			saveFileDialog.FileName = "untitle";
+			saveFileDialog.DefaultExt = "osm";
+
+			// ダイアログを表示
+			if (saveFileDialog.ShowSaveDialog())
 			{
-				// Reading Result blocks until the merge finishes and rethrows any merge failure
-				// inside this continuation.
-				var merged_osm_file = osmfile_task.Result;
-
-				// The save dialog is shown from the continuation, which is not tied to the thread
-				// that started the command.
-				var saveFileDialog = new SaveFileDialog();
-				saveFileDialog.Filter = FileNameFilter;
-				saveFileDialog.FileName = "untitle";
-				saveFileDialog.DefaultExt = "osm";
-
-				// ダイアログを表示
-				if (saveFileDialog.ShowSaveDialog())
-				{
-					// ファイルを保存
-					OsmXmlWriter.Save(saveFileDialog.FileName, merged_osm_file);
-				}
-			});
+				// ファイルを保存
+				OsmXmlWriter.Save(saveFileDialog.FileName, merged_osm_file);
+			}
 			return Result.Success;
 		}
 	}
