@@ -98,10 +98,10 @@ namespace JALRINIX.OSM.Extensions
             {
                 double bottom = lat;
                 double top = bottom + latitude > bound.Top ? bound.Top : lat + latitude;
-                for (double logm = bound.Left; logm < bound.Right; logm += longitude)
+                for (double lon = bound.Left; lon < bound.Right; lon += longitude)
                 {
-                    double left = logm;
-                    double right = left + longitude > bound.Right ? bound.Right : logm + longitude;
+                    double left = lon;
+                    double right = left + longitude > bound.Right ? bound.Right : lon + longitude;
                     ret.Add(new LatLngBound(left, bottom, right, top));
                 }
             }

@@ -58,9 +58,9 @@ namespace JALRINIX.OSM.Geography
             // The circle of latitude shrinks by the cosine of the latitude. At 60 degrees it is
             // half the equator, so one metre spans twice as many degrees.
             double equatorialCircumference = 2.0 * Math.PI * EARTH_RADIUS;
-            double heightOfLatitude = equatorialCircumference * Math.Cos(Latitude * Math.PI / 180.0);
+            double circumferenceOfLatitude = equatorialCircumference * Math.Cos(Latitude * Math.PI / 180.0);
             // At a latitude of ±90 the cosine is near zero, so the result becomes huge.
-            return 360 / heightOfLatitude;
+            return 360 / circumferenceOfLatitude;
         }
 
         /// <summary>Degrees per meter along a great circle of the earth.</summary>

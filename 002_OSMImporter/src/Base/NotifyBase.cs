@@ -45,8 +45,8 @@ namespace OSMImporter.Base
 	{
 		#region Command
 
-		private Action<object> _Excute { get; set; }
-		private Predicate<object> _CanExcute { get; set; }
+		private Action<object> _Execute { get; set; }
+		private Predicate<object> _CanExecute { get; set; }
 		/// <summary>
 		/// This event is never raised here, so bound controls re-query CanExecute only when WPF
 		/// does so itself.
@@ -60,22 +60,22 @@ namespace OSMImporter.Base
 		/// <summary>
 		/// 指定した動作時に実行するコマンドを初期化する
 		/// </summary>
-		/// <param name="ExcuteMethod">実行時のメソッド</param>
-		/// <param name="CanExcuteMethod">実行可能かどうか判定するメソッド</param>
-		public RelayCommand(Action<object> ExcuteMethod, Predicate<object> CanExcuteMethod)
+		/// <param name="ExecuteMethod">実行時のメソッド</param>
+		/// <param name="CanExecuteMethod">実行可能かどうか判定するメソッド</param>
+		public RelayCommand(Action<object> ExecuteMethod, Predicate<object> CanExecuteMethod)
 		{
-			_Excute = ExcuteMethod;
-			_CanExcute = CanExcuteMethod;
+			_Execute = ExecuteMethod;
+			_CanExecute = CanExecuteMethod;
 		}
 
 		/// <summary>
 		/// 指定した動作時に実行するコマンドを初期化する
 		/// </summary>
-		/// <param name="_ExcuteMethod">実行時のメソッド</param>
-		public RelayCommand(Action<object> _ExcuteMethod)
+		/// <param name="_ExecuteMethod">実行時のメソッド</param>
+		public RelayCommand(Action<object> _ExecuteMethod)
 		{
 			//各種メソッドの設定
-			_Excute = _ExcuteMethod;
+			_Execute = _ExecuteMethod;
 		}
 
 		#endregion
@@ -89,11 +89,11 @@ namespace OSMImporter.Base
 		public bool CanExecute(object parameter)
 		{
 			// Without a predicate the command is always executable.
-			if (this._CanExcute == null)
+			if (this._CanExecute == null)
 			{
 				return true;
 			}
-			return _CanExcute(parameter);
+			return _CanExecute(parameter);
 		}
 
 		/// <summary>
@@ -102,7 +102,7 @@ namespace OSMImporter.Base
 		/// <param name="parameter">パラメータ</param>
 		public void Execute(object parameter)
 		{
-			_Excute(parameter);
+			_Execute(parameter);
 		}
 
 		#endregion

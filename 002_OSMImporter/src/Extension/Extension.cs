@@ -18,7 +18,7 @@ namespace OSMImporter.Extension
 			var layerIndexPath = new List<int>();
 			var layerNameList = System.Text.RegularExpressions.Regex.Split(layerPath, Layer.PathSeparator).ToList();
 
-			for (int i = 0, lenght = layerNameList.Count; i < lenght; i++)
+			for (int i = 0, length = layerNameList.Count; i < length; i++)
 			{
 				var layerSubPath = string.Join(Layer.PathSeparator, layerNameList.GetRange(0, i + 1));
 				// Each prefix of the path is looked up in turn, so existing ancestors are reused
