@@ -23,10 +23,7 @@ namespace JALRINIX.OSM.Generic
             set
             {
                 coords = value;
-                Points = value.Select(item =>
-                {
-                    return MercatorProject.Project(item);
-                }).ToList();
+                Points = value.Select(MercatorProject.Project).ToList();
             }
         }
         public List<HDPoint3d> Points { get; private set; }

@@ -106,8 +106,7 @@ namespace JALRINIX.OSM.IO
                         {
                             // The order of nd elements is kept because it defines the line
                             // geometry; references are not checked against loaded nodes.
-                            long refId = long.Parse(reader.GetAttribute("ref"));
-                            way.NodeIds.Add(refId);
+                            way.NodeIds.Add(long.Parse(reader.GetAttribute("ref")));
                         }
                         else if (reader.Name == "tag")
                         {

@@ -31,14 +31,13 @@ namespace JALRINIX.OSM.Model
             Ways = Ways.Distinct().ToList();
             Relations = Relations.Distinct().ToList();
             Nodes = Nodes.Distinct().ToList();
-            OsmDocument file = new OsmDocument()
+            return new OsmDocument()
             {
                 Ways = Ways,
                 Relations = Relations,
                 Nodes = Nodes,
                 Bounds = bound.ToOsmBounds()
             };
-            return file;
         }
 
         /// <summary>
